@@ -97,11 +97,11 @@ namespace UnityEngine
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, args);
         }
 
-        public static void SendMessage(GameObject gameObject, string method)
+        public static void SendMessage(GameObject gameObject, string method, params object[] args)
         {
             foreach (var behaviour in gameObject.GetComponents<MonoBehaviour>())
             {
-                Call(behaviour, method);
+                Call(behaviour, method, args);
             }
         }
 
