@@ -27,9 +27,9 @@ public class GameManagerScript : MonoBehaviour
     /// Tiles are 80 units tall; spawning starts one tile below the origin, and the view must be 160
     /// units past a threshold before recycling.
     /// </summary>
-    private float spawnY = -8f * 10;
-    private float safeZone = 16f * 10;
-    private float tileLength = 8f * 10;
+    private float spawnY = -80f;
+    private float safeZone = 160f;
+    private float tileLength = 80f;
     /// <summary>
     /// Three tiles exist at any time; each spawn is paired with a delete to keep that count.
     /// </summary>
@@ -51,7 +51,7 @@ public class GameManagerScript : MonoBehaviour
     /// Difficulty stops at 92; DifficultyUp compares with == so the level must step by whole units
     /// from 1 to hit it exactly.
     /// </summary>
-    private float maxDifficultyLevel = 10f * 9.2f;
+    private float maxDifficultyLevel = 92f;
     /// <summary>
     /// First level-up at score 10, then every 25 more (35, 60, ...).
     /// </summary>
@@ -131,7 +131,7 @@ public class GameManagerScript : MonoBehaviour
         if (!gameOver && !pause)
         {
             // Score is height divided by 5, so one tile of 80 units is worth 16 points.
-            score = playerTransform.position.y / (10f/2f);
+            score = playerTransform.position.y / 5f;
             uiManagerScript.ReportScore(score);
         }
     }
