@@ -20,7 +20,7 @@ public class GameManagerScript : MonoBehaviour
     [SerializeField] private CamaraFollowScript camaraFollowScript;
     [SerializeField] private AudioManagerScript audioManagerScript;
 
-    private Transform playerTransform;
+    private Transform camaraFollowTransform;
     private GameObject[] players;
 
     /// <summary>
@@ -63,7 +63,7 @@ public class GameManagerScript : MonoBehaviour
     private void Start()
     {
         activeTiles = new List<GameObject>();
-        playerTransform = GameObject.FindGameObjectWithTag("CamaraFollow").transform;
+        camaraFollowTransform = GameObject.FindGameObjectWithTag("CamaraFollow").transform;
 
         if (countDown.activeInHierarchy)
         {
@@ -91,7 +91,7 @@ public class GameManagerScript : MonoBehaviour
         {
             // Spawns when the tracked object is far enough up that the oldest of the three tiles
             // is out of view.
-            if (playerTransform.position.y - safeZone > spawnY - (amnTileOnScreen * tileLength))
+            if (camaraFollowTransform.position.y - safeZone > spawnY - (amnTileOnScreen * tileLength))
             {
                 // Roughly 25% key tile, 25% life tile and 50% normal tile.
                 float random = Random.value;
@@ -131,7 +131,7 @@ public class GameManagerScript : MonoBehaviour
         if (!gameOver && !pause)
         {
             // Score is height divided by 5, so one tile of 80 units is worth 16 points.
-            score = playerTransform.position.y / 5f;
+            score = camaraFollowTransform.position.y / 5f;
             uiManagerScript.ReportScore(score);
         }
     }
@@ -242,7 +242,7 @@ public class GameManagerScript : MonoBehaviour
         {
             players[i].gameObject.GetComponent<PlayerScript>().GetPause(pause);
         }
-        playerTransform.gameObject.GetComponent<CamaraFollowScript>().GetPause(pause);
+        camaraFollowTransform.gameObject.GetComponent<CamaraFollowScript>().GetPause(pause);
         uiManagerScript.ShowMenuPause();
     }
 
@@ -268,7 +268,7 @@ public class GameManagerScript : MonoBehaviour
         {
             players[i].gameObject.GetComponent<PlayerScript>().GetPause(pause);
         }
-        playerTransform.gameObject.GetComponent<CamaraFollowScript>().GetPause(pause);
+        camaraFollowTransform.gameObject.GetComponent<CamaraFollowScript>().GetPause(pause);
     }
 
     private void GameOver()
@@ -282,7 +282,7 @@ public class GameManagerScript : MonoBehaviour
         }
         uiManagerScript.ShowMenuGameOver();
         // Stops the camera so the final view holds after the last player dies.
-        playerTransform.gameObject.GetComponent<CamaraFollowScript>().StopMoving();
+        camaraFollowTransform.gameObject.GetComponent<CamaraFollowScript>().StopMoving();
     }
 
     public void Restart()
