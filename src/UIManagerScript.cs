@@ -66,7 +66,7 @@ public class UIManagerScript : MonoBehaviour
         finalScoreText.text = "S c o r e : " + ((int)score).ToString();
     }
 
-    private void ReportBestlScore()
+    private void ReportBestScore()
     {
         bestScoreText.text = "B e s t : " + ((int)PlayerPrefs.GetFloat("BestScore")).ToString();
     }
@@ -82,7 +82,7 @@ public class UIManagerScript : MonoBehaviour
         withoutKey.gameObject.SetActive(false);
         scoreImage.gameObject.SetActive(false);
         gameOverPanel.gameObject.SetActive(true);
-        ReportBestlScore();
+        ReportBestScore();
     }
 
     public void ShowMenuPause()
